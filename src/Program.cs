@@ -10,6 +10,14 @@ using Microsoft.FSharp.Control;
 
 public static class Program
 {
+    public static void Main(string[] args)
+    {
+        long n = args.Length > 0 ? long.Parse(args[0]) : 10000000;
+        Console.Out.WriteLine("Time (imp, seq) {0} ms", getTimeImpSeq(n));
+        Console.Out.WriteLine("Time (imp, par) {0} ms", getTimeImpPar(n));
+        Console.Out.WriteLine("Time (par) {0} ms", getTimePar(n));
+        Console.Out.WriteLine("Time (streams) {0} ms", getTimeStream(n));
+    }
 
     /// <summary>
     /// Values cycle through 0 to 999, so for n = 2500 the series ends 998, 999, 0, 1, ..., 500.
