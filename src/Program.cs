@@ -82,12 +82,12 @@ public static class Program
         var stopwatch = new Stopwatch();
         stopwatch.Start();
 
-        long[] sum = Microsoft.FSharp.Collections.ArrayModule.Create(100, 0L);
+        long[] sum = ArrayModule.Create(100, 0L);
 
-        ParallelLoopResult result = Parallel.For(
+        Parallel.For(
             0,
             sum.Length, 
-            (obj) => sumPart(sum.Length, myseq, sum, obj)
+            (i) => sumPart(sum.Length, myseq, sum, i)
         );
         var x = sum.Sum();
         stopwatch.Stop();
