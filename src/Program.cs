@@ -62,7 +62,7 @@ public static class Program
         if (i == nparts - 1 || end > arr.Length) end = arr.Length;
 
         long s = 0;
-        for (var j = start; j <= end - 1; j += 1)
+        for (var j = start; j < end; j++)
         {
             long value = arr[j];
             if (value % 2 == 0)
@@ -111,12 +111,12 @@ public static class Program
     internal static void iter(long[] myseq, FSharpFunc<Int64, Boolean> iterf)
     {
         long i = 0;
-        bool enough = true;
+        bool more = true;
         // Stops early once the callback returns false, giving push-style consumers a way to end
         // the walk; the sumr callback here always returns true.
-        for ( ; ((i < myseq.Length) && (enough)); )
+        while (i < myseq.Length && more)
         {
-            enough = iterf.Invoke(myseq[i]);
+            more = iterf.Invoke(myseq[i]);
             i++;
         }
     }
