@@ -98,7 +98,7 @@ public static class Program
 
     public static long getTimePar(long n)
     {
-        ParallelQuery<long> myseq = genMyArr(n).AsParallel<long>();
+        ParallelQuery<long> myseq = genMyArr(n).AsParallel();
         
         var stopwatch = new Stopwatch();
         stopwatch.Start();
@@ -108,7 +108,7 @@ public static class Program
         return stopwatch.ElapsedMilliseconds;
     }
 
-    internal static void iter(long[] myseq, FSharpFunc<Int64, Boolean> iterf)
+    internal static void iter(long[] myseq, FSharpFunc<long, bool> iterf)
     {
         long i = 0;
         bool more = true;
@@ -128,7 +128,7 @@ public static class Program
         var stopwatch = new Stopwatch();
         stopwatch.Start();
         FSharpRef<long> accRef = new FSharpRef<long>(0);
-        Func<FSharpFunc<Int64, System.Boolean>, Unit> flter =
+        Func<FSharpFunc<long, bool>, Unit> flter =
             (
                 iterf =>
                 {
@@ -137,7 +137,7 @@ public static class Program
                     return null;
                 }
             );
-        Func<FSharpFunc<Int64, System.Boolean>, Unit> mappr =
+        Func<FSharpFunc<long, bool>, Unit> mappr =
             (
                 iterf => flter(FSharpFunc<long, bool>.FromConverter(value =>
                 {
